@@ -1,0 +1,92 @@
+using Valsadex.Domain.Models;
+using Valsadex.Services.Interfaces;
+using System.Net;
+
+namespace Valsadex.Services
+{
+    public class BackofficeService : BaseService
+    {
+        public BackofficeService(IRepositoryFactory factory) : base(factory)
+        {
+        }
+
+        public Task AddNewPostNumber(PostNumber postNumber)
+        {
+            return RepositoryFactory.PostNumberRepository.Add(postNumber);
+        }
+
+        public Task<PostNumber> GetPostNumberById(string id)
+        {
+            return RepositoryFactory.PostNumberRepository.GetById(id);
+        }
+
+        public Task<List<PostNumber>> GetAllPostNumbers()
+        {
+            return RepositoryFactory.PostNumberRepository.GetAll();
+        }
+
+        public Task<List<PostNumber>> GetPostNumbersByKommuneNavn(string kommuneNavn)
+        {
+            return RepositoryFactory.PostNumberRepository.GetAllByKummuneNavn(kommuneNavn);
+        }
+
+        public Task<List<string>> GetKommuneNavnGrouped()
+        {
+            return RepositoryFactory.PostNumberRepository.GetAllOrderedKummuneNavn();
+        }
+
+
+        public Task UpdatePostNumber(PostNumber postNumber)
+        {
+            return RepositoryFactory.PostNumberRepository.Update(postNumber);
+        }
+
+        public Task DeletePostNumberById(string id)
+        {
+            return RepositoryFactory.PostNumberRepository.DeleteById(id);
+        }
+
+        /// <summary>
+        /// Replaces every stored post number with the rows of the downloaded CSV. All existing
+        /// records are deleted one by one before the download starts, so if the request or parsing
+        /// throws, the table is left empty.
+        /// </summary>
+        public async Task UpdateAllPostNumbersFromFile()
+        {
+            var current = await RepositoryFactory.PostNumberRepository.GetAll();
+
+            foreach (var postNumber in current)
+            {
+                await RepositoryFactory.PostNumberRepository.DeleteById(postNumber.Id);
+            }
+
+            // The response and its stream are only released through the reader below; an exception
+            // while reading skips that disposal.
+            var request = WebRequest.Create("https://files.example/postnummer/Postnummer.csv");
+            var response = request.GetResponse();
+            StreamReader reader = new StreamReader(response.GetResponseStream());
+            var posts = new List<PostNumber>();
+            string? line;
+            // Every line becomes a record, including a header line if the file has one.
+            while ((line = reader.ReadLine()) != null)
+            {
+                // Plain comma split: a field that itself contains a comma shifts the later
+                // columns, and a line with fewer than five fields throws IndexOutOfRangeException,
+                // leaving the table empty.
+                string[] values = line.Split(',');
+                var postnr = new PostNumber();
+                postnr.Postnummer = values[0];
+                postnr.Poststed = values[1];
+                postnr.KommuneNummer = values[2];
+                postnr.KommuneNavn = values[3];
+                postnr.Kategori = values[4];
+                posts.Add(postnr);
+            }
+            reader.Dispose();
+            // All parsed rows are written in one call after the whole file is read, so nothing new
+            // is stored until the download completes.
+            await RepositoryFactory.PostNumberRepository.Add(posts);
+        }
+    }
+
+}

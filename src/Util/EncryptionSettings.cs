@@ -1,0 +1,7 @@
+namespace Valsadex.Services.Util
+{
+    public class EncryptionSettings
+    {
+        public string EncryptionSalt { get; set; }
+    }
+}
