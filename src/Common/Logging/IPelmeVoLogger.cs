@@ -1,0 +1,7 @@
+namespace Valsadex.Common.Logging
+{
+    public interface IPelmeVoLogger<T>
+    {
+        void LogException(Exception exception);
+    }
+}

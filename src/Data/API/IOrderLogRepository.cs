@@ -1,0 +1,10 @@
+using Valsadex.Data.API.Interfaces;
+using Valsadex.Domain.Models;
+
+namespace Valsadex.Data.API
+{
+    public interface IOrderLogRepository : IRepository<OrderLog>
+    {
+        Task<List<OrderLog>> GetAllByOrderId(string orderId);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Valsadex.Domain.Models
+{
+    public enum IssueMssageSenderType
+    {
+        User,
+        PickupUser,
+        CompanyAdmin,
+        SuperUser
+    }
+}

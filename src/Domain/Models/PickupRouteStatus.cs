@@ -1,0 +1,10 @@
+namespace Valsadex.Domain.Models
+{
+    public enum PickupRouteStatus
+    {
+        OPEN,
+        Planned,
+        InProgress,
+        Completed
+    }
+}

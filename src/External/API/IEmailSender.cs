@@ -1,0 +1,7 @@
+namespace Valsadex.External.API
+{
+    public interface IEmailSender
+    {
+        void SendEmail(EmailContent content);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Valsadex.External.API
+{
+    public interface ISMSSender
+    {
+        void SendSMS(SMSMessage message);
+    }
+}
