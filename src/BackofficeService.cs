@@ -6,8 +6,11 @@ namespace Valsadex.Services
 {
     public class BackofficeService : BaseService
     {
-        public BackofficeService(IRepositoryFactory factory) : base(factory)
+        private readonly string postNumberFileUrl;
+
+        public BackofficeService(IRepositoryFactory factory, string postNumberFileUrl = "https://files.example/postnummer/Postnummer.csv") : base(factory)
         {
+            this.postNumberFileUrl = postNumberFileUrl;
         }
 
         public Task AddNewPostNumber(PostNumber postNumber)
@@ -62,7 +65,7 @@ namespace Valsadex.Services
 
             // The response and its stream are only released through the reader below; an exception
             // while reading skips that disposal.
-            var request = WebRequest.Create("https://files.example/postnummer/Postnummer.csv");
+            var request = WebRequest.Create(postNumberFileUrl);
             var response = request.GetResponse();
             StreamReader reader = new StreamReader(response.GetResponseStream());
             var posts = new List<PostNumber>();

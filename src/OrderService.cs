@@ -187,7 +187,7 @@ namespace Valsadex.Services
             switch (newStatus)
             {
                 case PickupOrderStatus.PickedUp:
-                    await HandlePickUp(userId, order.PickupRouteId, order.PickupCompanyId);
+                    await HandlePickUp(order.CreatedBy, order.PickupRouteId, order.PickupCompanyId);
                     break;
                 default:
                     //Update the route status if needed

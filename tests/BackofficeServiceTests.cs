@@ -23,5 +23,18 @@ namespace Valsadex.Services.Tests
             await services.Backoffice.DeletePostNumberById(bryn.Id);
             Assert.Equal(2, (await services.Backoffice.GetAllPostNumbers()).Count);
         }
+
+        [Fact]
+        public async Task PostNumbersAreReplacedByTheRowsOfTheCsvFile()
+        {
+            await services.Backoffice.AddNewPostNumber(new PostNumber { Postnummer = "9999", Poststed = "GONE" });
+            File.WriteAllLines(Path.Combine(services.Folder, "Postnummer.csv"), new[] { "0150,OSLO,0301,OSLO,G", "5003,BERGEN,4601,BERGEN,G" });
+
+            await services.Backoffice.UpdateAllPostNumbersFromFile();
+
+            var stored = (await services.Backoffice.GetAllPostNumbers()).OrderBy(p => p.Postnummer).ToList();
+            Assert.Equal(new[] { "0150", "5003" }, stored.Select(p => p.Postnummer));
+            Assert.Equal(("BERGEN", "4601", "BERGEN", "G"), (stored[1].Poststed, stored[1].KommuneNummer, stored[1].KommuneNavn, stored[1].Kategori));
+        }
     }
 }

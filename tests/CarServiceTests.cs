@@ -21,5 +21,16 @@ namespace Valsadex.Services.Tests
             await services.Cars.DeleteById(red.Id);
             Assert.Null(await services.Cars.GetById(red.Id));
         }
+
+        [Fact]
+        public async Task TestEmailGoesOutWithTwoAttachments()
+        {
+            services.Cars.SendEmail("Kari", "kari@example.test");
+
+            string mail = Assert.Single(await services.Mails(1));
+            Assert.Contains("To: \"Kari\" <kari@example.test>", mail);
+            Assert.Contains("Subject: Test email from returapp", mail);
+            Assert.Equal(2, mail.Split("Content-Type: image/jpeg").Length - 1);
+        }
     }
 }

@@ -88,5 +88,160 @@ namespace Valsadex.Services.Tests
             Assert.Equal(new[] { PickupOrderStatus.Assigned, PickupOrderStatus.CustomerCancelled, PickupOrderStatus.CustomerCancelled },
                 (await services.Orders.GetOrderLogsByOrderId(order.Id)).Select(l => l.ToStatus));
         }
+
+        [Fact]
+        public async Task NewOrderIsAssignedAndAnnounced()
+        {
+            var (company, group, admin) = await services.AddCompany("Hent", "4793333333");
+            User kari = await services.Register("Kari", "4791111111");
+
+            PickupOrder order = await services.AddOrder(kari, group);
+            await services.Orders.AddNewOrderImage(new OrderImage { ImageBase64 = "data:image/jpeg;base64, AAAA" }, order.Id);
+            await services.Orders.CompleteOrderCreation(order.Id, kari.Id);
+
+            Assert.Equal((company.Id, PickupOrderStatus.Assigned), (order.PickupCompanyId, order.Status));
+            string mail = Assert.Single(await services.Mails(1));
+            Assert.Contains("<hentadmin@example.test>", mail);
+            Assert.Contains("Subject: Ny hentemelding lagt til ditt firma", mail);
+            Assert.Contains("<p>Order: Sofa</p>=0A<p>Address: Storgata 1</p>=0A<p>Message: By the door</p>", mail);
+            Assert.Contains("Content-Type: image/jpeg", mail);
+            Assert.Equal("Valsadex | 4791111111 | Order created", Assert.Single(await services.Sms(1)));
+        }
+
+        [Fact]
+        public async Task OrderThatNoSingleCompanyMatchesGoesToTheSuperUsers()
+        {
+            var (_, group, _) = await services.AddCompany("Hent", "4793333333");
+            var (second, _, _) = await services.AddCompany("Bring", "4794444444");
+            await services.Companies.AddGroupToCompany(second.Id, group.Id);
+            User boss = await services.Register("Boss", "4795555555");
+            await services.Users.UpdateSuperUserPrivilage(boss.Id, true);
+            User kari = await services.Register("Kari", "4791111111");
+
+            PickupOrder order = await services.AddOrder(kari, group);
+            await services.Orders.CompleteOrderCreation(order.Id, kari.Id);
+
+            Assert.Equal(PickupOrderStatus.Unhandled, order.Status);
+            Assert.Null(order.PickupCompanyId);
+            string mail = Assert.Single(await services.Mails(1));
+            Assert.Contains("<boss@example.test>", mail);
+            Assert.Contains("Subject: Ny hentemelding lagt til superbruker", mail);
+        }
+
+        [Fact]
+        public async Task CompanySmsTextsAreKeptAndChanged()
+        {
+            var (company, _, _) = await services.AddCompany("Hent", "4793333333");
+            CompanySmsSetting setting = await services.Companies.AddCompanySmsSettings(new CompanySmsSetting { CompanyId = company.Id, PickedUp = "Hentet!" });
+
+            setting.Cancelled = "Avlyst!";
+            await services.Companies.UpdateCompanySmsSettings(setting);
+
+            CompanySmsSetting stored = await services.Companies.GetCompanySmsSettings(company.Id);
+            Assert.Equal(("Hentet!", "Avlyst!"), (stored.PickedUp, stored.Cancelled));
+        }
+
+        [Fact]
+        public async Task PickedUpOrdersTellTheCustomerAndTheLastCompletesTheRoute()
+        {
+            var (company, group, admin) = await services.AddCompany("Hent", "4793333333");
+            User kari = await services.Register("Kari", "4791111111");
+            PickupOrder first = await services.AddOrder(kari, group);
+            PickupOrder second = await services.AddOrder(kari, group);
+            var route = await services.Routes.AddNew(new PickupRoute { Description = "Monday", Driver = admin.Id }, company.Id);
+            await services.Routes.UpdatePickupRoute(new PickupRoute { Description = "Monday", Driver = admin.Id, Status = PickupRouteStatus.Planned }, company.Id, route.Id);
+            await services.Routes.AddOrderToRoute(route.Id, first.Id, admin.Id);
+            await services.Routes.AddOrderToRoute(route.Id, second.Id, admin.Id);
+
+            Assert.Equal(PickupOrderStatus.PickedUp, await services.Orders.UpdatePickupStatus(first.Id, PickupOrderStatus.PickedUp, admin.Id));
+            Assert.Equal(PickupRouteStatus.InProgress, (await services.Routes.GetPickupRouteById(route.Id)).Status);
+            await services.Orders.UpdatePickupStatus(second.Id, PickupOrderStatus.PickedUp, admin.Id);
+            Assert.Equal(PickupRouteStatus.Completed, (await services.Routes.GetPickupRouteById(route.Id)).Status);
+
+            Assert.All(await services.Sms(2), line => Assert.Equal("Valsadex | 4791111111 | Order picked up", line));
+            Assert.Equal(admin.Id, (await services.Orders.GetOrderLogsByOrderId(second.Id)).Last().UserId);
+        }
+
+        [Fact]
+        public async Task PickedUpAndCancelledSmsUseTheCompanysOwnTextWhereItHasOne()
+        {
+            var (own, group, admin) = await services.AddCompany("Hent", "4793333333");
+            await services.Companies.AddCompanySmsSettings(new CompanySmsSetting { CompanyId = own.Id, PickedUp = "Hentet!", Cancelled = "Avlyst!" });
+            User kari = await services.Register("Kari", "4791111111");
+            PickupOrder pickedUp = await services.AddOrder(kari, group);
+            PickupOrder cancelled = await services.AddOrder(kari, group);
+            var route = await services.Routes.AddNew(new PickupRoute { Description = "Monday" }, own.Id);
+            await services.Routes.AddOrderToRoute(route.Id, pickedUp.Id, admin.Id);
+
+            await services.Orders.UpdatePickupStatus(pickedUp.Id, PickupOrderStatus.PickedUp, admin.Id);
+            await services.Sms(1);
+            await services.Orders.ReportIssue(new OrderIssueMessage { OrderId = cancelled.Id, SenderId = admin.Id, SenderType = IssueMssageSenderType.PickupUser, Message = "Too heavy" });
+            await services.Sms(2);
+            await services.Orders.UpdateCompanyId(cancelled.Id, (await services.AddCompany("Bring", "4794444444")).company.Id, admin.Id);
+            await services.Orders.ReportIssue(new OrderIssueMessage { OrderId = cancelled.Id, SenderId = admin.Id, SenderType = IssueMssageSenderType.PickupUser, Message = "Too heavy" });
+
+            Assert.Equal(new[] { "Hentet!", "Avlyst!", "Order cancelled" }, (await services.Sms(3)).Select(line => line.Split(" | ")[2]));
+        }
+
+        [Fact]
+        public async Task PickupUserCancellationReturnsTheOrderToItsCompany()
+        {
+            var (company, group, admin) = await services.AddCompany("Hent", "4793333333");
+            User kari = await services.Register("Kari", "4791111111");
+            PickupOrder order = await services.AddOrder(kari, group);
+            var route = await services.Routes.AddNew(new PickupRoute { Description = "Monday" }, company.Id);
+            await services.Routes.AddOrderToRoute(route.Id, order.Id, admin.Id);
+
+            await services.Orders.ReportIssue(new OrderIssueMessage { OrderId = order.Id, SenderId = admin.Id, SenderType = IssueMssageSenderType.PickupUser, Message = "Nobody home" });
+
+            PickupOrder stored = await services.Orders.GetOrderById(order.Id);
+            Assert.Equal((company.Id, null, PickupOrderStatus.Assigned), (stored.PickupCompanyId, stored.PickupRouteId, stored.Status));
+            Assert.Equal(new[] { PickupOrderStatus.CancelledByPickupUser, PickupOrderStatus.Assigned }, (await services.Orders.GetOrderLogsByOrderId(order.Id)).Skip(2).Select(l => l.ToStatus));
+            Assert.Equal("Valsadex | 4791111111 | Order cancelled", Assert.Single(await services.Sms(1)));
+            string mail = Assert.Single(await services.Mails(1));
+            Assert.Contains("Subject: Order cancelled by pickup user", mail);
+            Assert.Contains("<p>Reason: Nobody home</p>", mail);
+            Assert.Contains("<hentadmin@example.test>", mail);
+        }
+
+        [Fact]
+        public async Task EachKindOfSenderLeavesTheOrderInItsOwnStatus()
+        {
+            var (_, group, admin) = await services.AddCompany("Hent", "4793333333");
+            User boss = await services.Register("Boss", "4795555555");
+            await services.Users.UpdateSuperUserPrivilage(boss.Id, true);
+            User kari = await services.Register("Kari", "4791111111");
+            var expected = new Dictionary<IssueMssageSenderType, PickupOrderStatus[]>
+            {
+                [IssueMssageSenderType.User] = new[] { PickupOrderStatus.CustomerCancelled },
+                [IssueMssageSenderType.CompanyAdmin] = new[] { PickupOrderStatus.CancelledByCompanyAdmin, PickupOrderStatus.Unhandled },
+                [IssueMssageSenderType.SuperUser] = new[] { PickupOrderStatus.SuperUserCancelled }
+            };
+
+            foreach (var (senderType, statuses) in expected)
+            {
+                PickupOrder order = await services.AddOrder(kari, group);
+                await services.Orders.ReportIssue(new OrderIssueMessage { OrderId = order.Id, SenderId = admin.Id, SenderType = senderType, Message = "Cancelled" });
+
+                PickupOrder stored = await services.Orders.GetOrderById(order.Id);
+                Assert.Equal((null, statuses.Last()), (stored.PickupCompanyId, stored.Status));
+                Assert.Equal(statuses, (await services.Orders.GetOrderLogsByOrderId(order.Id)).Skip(1).Select(l => l.ToStatus));
+            }
+            Assert.Null(await services.Orders.ReportIssue(new OrderIssueMessage { OrderId = "none", SenderType = IssueMssageSenderType.SuperUser }));
+            string mail = Assert.Single(await services.Mails(1));
+            Assert.Contains("Subject: Order cancelled by company admin", mail);
+            Assert.Contains("<boss@example.test>", mail);
+        }
+
+        [Fact]
+        public async Task CustomerGetsAnSmsAboutTheOrder()
+        {
+            var (_, group, _) = await services.AddCompany("Hent", "4793333333");
+            PickupOrder order = await services.AddOrder(await services.Register("Kari", "4791111111"), group);
+
+            await services.Orders.SendSMSToCustomer(order.Id, "We come at noon");
+
+            Assert.Equal("Valsadex | 4791111111 | We come at noon", Assert.Single(await services.Sms(1)));
+        }
     }
 }

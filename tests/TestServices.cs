@@ -33,7 +33,7 @@ namespace Valsadex.Services.Tests
         public readonly CarService Cars;
         public readonly OrderService Orders;
 
-        public TestServices()
+        public TestServices(int codeExpiryMinutes = 10)
         {
             Directory.CreateDirectory(MailFolder);
             var factory = new RepositoryFactory("Data Source=" + Path.Combine(Folder, "valsadex.db"));
@@ -44,13 +44,40 @@ namespace Valsadex.Services.Tests
                 new CustomerMessageDesriptionConfig { OrderCreated = "Order created", OrderPickedUp = "Order picked up", OrderCancelled = "Order cancelled" });
 
             Users = new UserService(factory, new Encryptor(new EncryptionSettings { EncryptionSalt = Convert.ToBase64String(Encoding.UTF8.GetBytes("salt")) }));
-            Codes = new SecurityCodeService(factory, new SecurityCodeSettings { NumberOfCharacters = 6, ExpiryMinutes = 10 }, sms);
+            Codes = new SecurityCodeService(factory, new SecurityCodeSettings { NumberOfCharacters = 6, ExpiryMinutes = codeExpiryMinutes }, sms);
             Companies = new CompanyService(factory, mapper);
-            Backoffice = new BackofficeService(factory);
+            Backoffice = new BackofficeService(factory, new Uri(Path.Combine(Folder, "Postnummer.csv")).AbsoluteUri);
             Groups = new PickupGroupService(factory);
             Routes = new PickupRouteService(factory, mapper);
             Cars = new CarService(factory, email);
             Orders = new OrderService(factory, mapper, email, sms, new PelmeVoLogger<OrderService>(NullLogger<OrderService>.Instance));
+        }
+
+        /// <summary>
+        /// The SMS lines so far, once there are at least that many; the notices are not awaited by
+        /// the services, so this polls for a bounded time.
+        /// </summary>
+        public Task<string[]> Sms(int count)
+        {
+            return Until(() => File.Exists(SmsFile) ? File.ReadAllLines(SmsFile) : new string[0], count);
+        }
+
+        /// <summary>
+        /// The mails in the pickup folder, once there are at least that many, with the soft line
+        /// breaks of their quoted-printable bodies joined.
+        /// </summary>
+        public Task<string[]> Mails(int count)
+        {
+            return Until(() => Directory.GetFiles(MailFolder).Select(f => File.ReadAllText(f).Replace("=\r\n", "")).ToArray(), count);
+        }
+
+        private static async Task<string[]> Until(Func<string[]> read, int count)
+        {
+            for (int i = 0; i < 100 && read().Length < count; i++)
+            {
+                await Task.Delay(50);
+            }
+            return read();
         }
 
         public Task<User> Register(string name, string mobile)
