@@ -50,33 +50,28 @@ namespace Valsadex.Services
         }
 
         /// <summary>
-        /// Replaces every stored post number with the rows of the downloaded CSV. All existing
-        /// records are deleted one by one before the download starts, so if the request or parsing
-        /// throws, the table is left empty.
+        /// Replaces every stored post number with the rows of the downloaded CSV. The existing
+        /// records are deleted one by one once the whole file is read, so if the request or parsing
+        /// throws, they stay.
         /// </summary>
         public async Task UpdateAllPostNumbersFromFile()
         {
-            var current = await RepositoryFactory.PostNumberRepository.GetAll();
-
-            foreach (var postNumber in current)
-            {
-                await RepositoryFactory.PostNumberRepository.DeleteById(postNumber.Id);
-            }
-
-            // The response and its stream are only released through the reader below; an exception
-            // while reading skips that disposal.
+            // The response and its stream are released when the method ends, also when reading throws.
             var request = WebRequest.Create(postNumberFileUrl);
-            var response = request.GetResponse();
-            StreamReader reader = new StreamReader(response.GetResponseStream());
+            using var response = request.GetResponse();
+            using StreamReader reader = new StreamReader(response.GetResponseStream());
             var posts = new List<PostNumber>();
             string? line;
-            // Every line becomes a record, including a header line if the file has one.
+            // Every line of five or more fields becomes a record, including a header line if the file has one.
             while ((line = reader.ReadLine()) != null)
             {
                 // Plain comma split: a field that itself contains a comma shifts the later
-                // columns, and a line with fewer than five fields throws IndexOutOfRangeException,
-                // leaving the table empty.
+                // columns; a blank line or one with fewer than five fields is skipped.
                 string[] values = line.Split(',');
+                if (values.Length < 5)
+                {
+                    continue;
+                }
                 var postnr = new PostNumber();
                 postnr.Postnummer = values[0];
                 postnr.Poststed = values[1];
@@ -86,8 +81,14 @@ namespace Valsadex.Services
                 posts.Add(postnr);
             }
             reader.Dispose();
-            // All parsed rows are written in one call after the whole file is read, so nothing new
-            // is stored until the download completes.
+
+            // All parsed rows are written in one call after the whole file is read, so nothing is
+            // deleted or stored until the download completes.
+            var current = await RepositoryFactory.PostNumberRepository.GetAll();
+            foreach (var postNumber in current)
+            {
+                await RepositoryFactory.PostNumberRepository.DeleteById(postNumber.Id);
+            }
             await RepositoryFactory.PostNumberRepository.Add(posts);
         }
     }

@@ -206,7 +206,7 @@ namespace Valsadex.Services
             {
                 await RepositoryFactory.PickupRouteRepository.UpdateStatus(routeId, PickupRouteStatus.Completed);
             }
-            else if (pickupRoute.Status == PickupRouteStatus.Planned)
+            else if (pickupRoute?.Status == PickupRouteStatus.Planned)
             {
                 await RepositoryFactory.PickupRouteRepository.UpdateStatus(routeId, PickupRouteStatus.InProgress);
             } 
@@ -216,7 +216,7 @@ namespace Valsadex.Services
         {
             PickupRoute pickupRoute = await RepositoryFactory.PickupRouteRepository.GetById(routeId);
             //Update the route status if needed
-            if (pickupRoute.Status == PickupRouteStatus.Planned || pickupRoute.Status == PickupRouteStatus.Completed)
+            if (pickupRoute?.Status == PickupRouteStatus.Planned || pickupRoute?.Status == PickupRouteStatus.Completed)
             {
                 await RepositoryFactory.PickupRouteRepository.UpdateStatus(routeId, PickupRouteStatus.InProgress);
             }

@@ -28,7 +28,9 @@ namespace Valsadex.Services.Tests
         public async Task PostNumbersAreReplacedByTheRowsOfTheCsvFile()
         {
             await services.Backoffice.AddNewPostNumber(new PostNumber { Postnummer = "9999", Poststed = "GONE" });
-            File.WriteAllLines(Path.Combine(services.Folder, "Postnummer.csv"), new[] { "0150,OSLO,0301,OSLO,G", "5003,BERGEN,4601,BERGEN,G" });
+            await Assert.ThrowsAnyAsync<Exception>(() => services.Backoffice.UpdateAllPostNumbersFromFile());
+            Assert.Equal("9999", Assert.Single(await services.Backoffice.GetAllPostNumbers()).Postnummer);
+            File.WriteAllLines(Path.Combine(services.Folder, "Postnummer.csv"), new[] { "0150,OSLO,0301,OSLO,G", "", "5003,BERGEN,4601,BERGEN,G" });
 
             await services.Backoffice.UpdateAllPostNumbersFromFile();
 

@@ -163,6 +163,19 @@ namespace Valsadex.Services.Tests
         }
 
         [Fact]
+        public async Task StatusOfAnOrderOutsideARouteIsUpdated()
+        {
+            var (company, group, admin) = await services.AddCompany("Hent", "4793333333");
+            User kari = await services.Register("Kari", "4791111111");
+            PickupOrder first = await services.AddOrder(kari, group);
+            await services.AddOrder(kari, group);
+
+            Assert.Equal(PickupOrderStatus.IN_PROGRESS, await services.Orders.UpdatePickupStatus(first.Id, PickupOrderStatus.IN_PROGRESS, admin.Id));
+            Assert.Equal(PickupOrderStatus.PickedUp, await services.Orders.UpdatePickupStatus(first.Id, PickupOrderStatus.PickedUp, admin.Id));
+            Assert.Equal(PickupOrderStatus.PickedUp, (await services.Orders.GetOrderById(first.Id)).Status);
+        }
+
+        [Fact]
         public async Task PickedUpAndCancelledSmsUseTheCompanysOwnTextWhereItHasOne()
         {
             var (own, group, admin) = await services.AddCompany("Hent", "4793333333");
