@@ -14,9 +14,9 @@ namespace Valsadex.Services
         /// <summary>
         /// The e-mail service is supplied by the caller and held for the test e-mail below.
         /// </summary>
-        public CarService(IRepositoryFactory factory, EmailService emailSender) : base(factory)
+        public CarService(IRepositoryFactory factory, EmailService emailService) : base(factory)
         {
-            emailService = emailSender;
+            this.emailService = emailService;
         }
 
         public Task Add(Car car)

@@ -35,9 +35,9 @@ namespace Valsadex.Services
             return await AttachOrderDetails(orders);
         }
 
-        public async Task<List<PickupOrderDetail>> GetAllByRouteId(string companyId)
+        public async Task<List<PickupOrderDetail>> GetAllByRouteId(string routeId)
         {
-            List<PickupOrder> orders = await RepositoryFactory.OrdersRepository.GetAllByRouteId(companyId);
+            List<PickupOrder> orders = await RepositoryFactory.OrdersRepository.GetAllByRouteId(routeId);
             return await AttachOrderDetails(orders);
         }
 

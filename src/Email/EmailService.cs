@@ -40,10 +40,10 @@ namespace Valsadex.Services.Email
         /// </summary>
         private void SetPaths()
         {
-            string? mydocuments = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            if (mydocuments != null)
+            string? assemblyDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            if (assemblyDirectory != null)
             {
-                this.emailTemplatePath = Path.Combine(mydocuments, "Email", "EmailTemplates");
+                this.emailTemplatePath = Path.Combine(assemblyDirectory, "Email", "EmailTemplates");
             }
         }
 

@@ -42,7 +42,7 @@ namespace Valsadex.Services.Util.ObjectMapping
             foreach (PickupOrder order in orders)
             {
                 PickupGroup pickupGroup = string.IsNullOrEmpty(order.PickupgroupId) ? null : pickupGroups.FirstOrDefault((g) => g.Id.Equals(order.PickupgroupId));
-                PickupRoute pickupRoute = string.IsNullOrEmpty(order.PickupRouteId) ? null : pickupRoutes.FirstOrDefault((g) => g.Id.Equals(order.PickupRouteId));
+                PickupRoute pickupRoute = string.IsNullOrEmpty(order.PickupRouteId) ? null : pickupRoutes.FirstOrDefault((r) => r.Id.Equals(order.PickupRouteId));
                 details.Add(GetPickupOrder(order, pickupGroup, pickupRoute));
             }
             return details;
@@ -59,9 +59,9 @@ namespace Valsadex.Services.Util.ObjectMapping
 
         public PickupRouteDetail GetPickupRoute(PickupRoute route, User user)
         {
-            PickupRouteDetail details = mapper.Map<PickupRouteDetail>(route);
-            details.DriverName = user?.Name ?? string.Empty;
-            return details;
+            PickupRouteDetail detail = mapper.Map<PickupRouteDetail>(route);
+            detail.DriverName = user?.Name ?? string.Empty;
+            return detail;
         }
 
         public List<PickupRouteDetail> GetPickupRoutes(List<PickupRoute> routes, List<User> users)
