@@ -43,8 +43,7 @@ namespace Valsadex.Services
         /// </summary>
         public async Task<List<Company>> GetAllByMatchCriteria(CompanyMatchCriteria matchCriteria) {
             var comanyIds = await companyUtil.GetCompaniesByGroupAndPostNumber(matchCriteria.GroupId, matchCriteria.PostNumber);
-            var result = await RepositoryFactory.CompanyRepository.GetAllByIds(comanyIds);
-            return result;
+            return await RepositoryFactory.CompanyRepository.GetAllByIds(comanyIds);
         }
 
         public Task<Company> GetById(string id) {
@@ -58,8 +57,7 @@ namespace Valsadex.Services
         public async Task<List<User>> GetUsersNotInCompany(string companyId){
             List<CompanyUser> companyUsers = await RepositoryFactory.CompanyUserRespoitory.GetByCompanyId(companyId);
             var ids = companyUsers.Select(x => x.UserId);
-            List<User> usersNotInCompany = await RepositoryFactory.UserRepository.GetRegisteredUsersNotInList(ids);
-            return usersNotInCompany;
+            return await RepositoryFactory.UserRepository.GetRegisteredUsersNotInList(ids);
         }
 
         /// <summary>
@@ -70,8 +68,7 @@ namespace Valsadex.Services
             List<CompanyUser> companyUsers = await RepositoryFactory.CompanyUserRespoitory.GetByCompanyId(companyId);
             var ids = companyUsers.Select(x => x.UserId);
             List<User> users = await RepositoryFactory.UserRepository.GetUsersInList(ids);
-            List<CompanyUserDetail> userDetails = mapper.GetCompanyUserDetails(users, companyUsers);
-            return userDetails;
+            return mapper.GetCompanyUserDetails(users, companyUsers);
         }
 
         /// <summary>
@@ -126,8 +123,7 @@ namespace Valsadex.Services
         }
 
         public async Task<List<CompanyPostNumber>> GetCompanyPostNumbersByCompanyId(string companyId) {
-            List<CompanyPostNumber> companyPostnumbers = await RepositoryFactory.CompanyPostNumberRepository.GetAllByCompanyId(companyId);
-            return companyPostnumbers;
+            return await RepositoryFactory.CompanyPostNumberRepository.GetAllByCompanyId(companyId);
         }
 
         public Task<bool> ChangeAdminRights(string companyId, string userId, bool isAdmin) {
@@ -143,8 +139,7 @@ namespace Valsadex.Services
         /// Gets a count of the postnumbers for company
         /// </summary>
         public async Task<long> GetCompanyPostNumbersCountByCompanyId(string companyId) {
-            var count = await RepositoryFactory.CompanyPostNumberRepository.CountByCompanyId(companyId);
-            return count;
+            return await RepositoryFactory.CompanyPostNumberRepository.CountByCompanyId(companyId);
         }
 
         /// <summary>
@@ -184,8 +179,7 @@ namespace Valsadex.Services
         /// Returns the setting as given back by the repository after it is added.
         /// </summary>
         public async Task<CompanySmsSetting> AddCompanySmsSettings(CompanySmsSetting companysmssettings) {
-            companysmssettings = await RepositoryFactory.CompanySmsSettingRepository.Add(companysmssettings);
-            return companysmssettings;
+            return await RepositoryFactory.CompanySmsSettingRepository.Add(companysmssettings);
         }
     }
 }

@@ -75,8 +75,7 @@ namespace Valsadex.Services
             List<PickupGroup> groups = await RepositoryFactory.PickupGroupRepository.GetByIDs(groupIds);
             List<PickupRoute> routes = await RepositoryFactory.PickupRouteRepository.GetByIds(routeIds);
 
-            List<PickupOrderDetail> orderDetails = mapper.GetPickupOrders(orders, groups, routes);
-            return orderDetails;
+            return mapper.GetPickupOrders(orders, groups, routes);
         }
 
 

@@ -27,8 +27,7 @@ namespace Valsadex.Services
           
             List<string> groupIds = await RepositoryFactory.CompanyPickupGroupRepository.GetGroupsIdsByCompanyIds(companyIds);
 
-            List<PickupGroup> pickupGroups = await RepositoryFactory.PickupGroupRepository.GetActiveGroupsByIDs(groupIds);
-            return pickupGroups;    
+            return await RepositoryFactory.PickupGroupRepository.GetActiveGroupsByIDs(groupIds);
         }
 
         public Task UpdatePickupGroup(PickupGroup pickupGroup) { return RepositoryFactory.PickupGroupRepository.Update(pickupGroup); }

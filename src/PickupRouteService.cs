@@ -21,8 +21,7 @@ namespace Valsadex.Services
             pickupRoute.Status = PickupRouteStatus.OPEN;
             PickupRoute route = await RepositoryFactory.PickupRouteRepository.Add(pickupRoute);
             User user = await GetUserForRoute(route.Driver);
-            PickupRouteDetail detail = mapper.GetPickupRoute(route, user);
-            return detail;
+            return mapper.GetPickupRoute(route, user);
         }
 
         public async Task<PickupRouteDetail> UpdatePickupRoute(PickupRoute pickupRoute, string companyId, string routeId)
@@ -30,8 +29,7 @@ namespace Valsadex.Services
             pickupRoute.Id = routeId;
             PickupRoute route = await RepositoryFactory.PickupRouteRepository.Update(pickupRoute, companyId, routeId);
             User user = await GetUserForRoute(route.Driver);
-            PickupRouteDetail detail = mapper.GetPickupRoute(route, user);
-            return detail;
+            return mapper.GetPickupRoute(route, user);
         }
 
         private async Task<User> GetUserForRoute(string driverId)
@@ -55,8 +53,7 @@ namespace Valsadex.Services
             List<PickupRoute> routes = await RepositoryFactory.PickupRouteRepository.GetByCompanyId(companyId);
             IEnumerable<string> userIds = routes.Where(r => !string.IsNullOrEmpty(r.Driver)).Select(r => r.Driver).Distinct();
             List<User> users = await RepositoryFactory.UserRepository.GetUsersInList(userIds);
-            List<PickupRouteDetail> details = mapper.GetPickupRoutes(routes, users);
-            return details;
+            return mapper.GetPickupRoutes(routes, users);
         }
 
         public async Task AddOrderToRoute(string routeId, string orderId, string userId)

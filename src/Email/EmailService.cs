@@ -169,16 +169,14 @@ namespace Valsadex.Services.Email
             string htmlemailTemplatePath = Path.Combine(this.emailTemplatePath, templateName + ".html");
             if (File.Exists(htmlemailTemplatePath))
             {
-                var content = File.ReadAllText(htmlemailTemplatePath);
-                return content;
+                return File.ReadAllText(htmlemailTemplatePath);
             }
             return string.Empty;
         }
 
         private byte[] GetAttachment(string attachmentName)
         {
-            var attachment = File.ReadAllBytes(Path.Combine(this.emailTemplatePath, "test-images", attachmentName));
-            return attachment;
+            return File.ReadAllBytes(Path.Combine(this.emailTemplatePath, "test-images", attachmentName));
         }
 
         /// <summary>
@@ -204,7 +202,7 @@ namespace Valsadex.Services.Email
                 // FormatException below if the payload is not valid Base64; either aborts the
                 // whole send.
                 var base64Content = image.ImageBase64.Split(", ")[1];
-                byte[] content = System.Convert.FromBase64String(base64Content);
+                byte[] content = Convert.FromBase64String(base64Content);
                 imagesAsByteArray.Add(content);
             }
 

@@ -8,8 +8,7 @@ namespace Valsadex.Services.Util
     {
         private byte[] salt;
         public Encryptor(EncryptionSettings encryptionSettings){
-            string base64Encoded = encryptionSettings.EncryptionSalt;
-            salt = System.Convert.FromBase64String(base64Encoded);
+            salt = Convert.FromBase64String(encryptionSettings.EncryptionSalt);
         }
 
         public string GetEncryptedString(string originalString)
@@ -20,8 +19,7 @@ namespace Valsadex.Services.Util
             salt.CopyTo(combinedBytes, 0);
             bytes.CopyTo(combinedBytes, salt.Length);
             byte[] hash = sha1.ComputeHash(combinedBytes);
-            string base64 = Convert.ToBase64String(hash);
-            return base64;
+            return Convert.ToBase64String(hash);
         }
     }
 }

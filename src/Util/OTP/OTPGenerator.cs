@@ -28,8 +28,7 @@ namespace Valsadex.Services.Util.OTP
                 min = min * 10;
             }
             int max = min * 10;
-            int digit = RandomNumberGenerator.GetInt32(min, max);
-            return digit;
+            return RandomNumberGenerator.GetInt32(min, max);
         }
     }
 }

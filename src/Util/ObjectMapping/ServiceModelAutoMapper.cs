@@ -15,12 +15,11 @@ namespace Valsadex.Services.Util.ObjectMapping
         }
         public List<CompanyUserDetail> GetCompanyUserDetails(List<User> users, List<CompanyUser> companyUsers)
         {
-            List<CompanyUserDetail> details = users.Select((user) =>
+            return users.Select((user) =>
             {
                 CompanyUser companyUser = companyUsers.FirstOrDefault(u => u.UserId.Equals(user.Id));
                 return GetCompanyUserDetail(user, companyUser);
             }).ToList();
-            return details;
         }
 
         public CompanyUserDetail GetCompanyUserDetail(User user, CompanyUser companyUser)
@@ -70,8 +69,7 @@ namespace Valsadex.Services.Util.ObjectMapping
             routes.ForEach((route) =>
             {
                 User user = users.FirstOrDefault(u => u.Id == route.Driver);
-                PickupRouteDetail detail = GetPickupRoute(route, user);
-                details.Add(detail);
+                details.Add(GetPickupRoute(route, user));
             });
             return details;
         }
